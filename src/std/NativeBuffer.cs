@@ -1,0 +1,28 @@
+namespace std
+{
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+    
+    [StructLayout(LayoutKind.Sequential, Size = 24), UnsafeValueType, NativeCppClass]
+    internal struct NativeBuffer
+    {
+        private unsafe fixed byte _Buffer[16];
+        private uint _Count;
+        private uint _UnalignedCount;
+
+        public static unsafe void CopyInit([In, Out] NativeBuffer* @this, [In] NativeBuffer* source)
+        {
+            @this->_Count = 0;
+            @this->_UnalignedCount = 0;
+            // Counts are zeroed before construction so the unaligned setup starts from an empty
+            // state.
+            Module1._ConstructUnaligned(@this, false, (uint) 0);
+            Module1._Construct(@this, source, (uint) 0, uint.MaxValue);
+        }
+
+        public static unsafe void Release([In, Out] NativeBuffer* @this)
+        {
+            Module1._ConstructUnaligned(@this, true, (uint) 0);
+        }
+    }
+}
