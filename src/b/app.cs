@@ -7,6 +7,16 @@ using System.Xml.Serialization;
 
     internal class App
     {
+        [STAThread]
+        public static void Main()
+        {
+            Application.ThreadException += new ThreadExceptionEventHandler(OnUnhandled);
+            Globals.myForm = new MSVC_Test02.MyForm();
+            Globals.oThread1 = new Thread(new ThreadStart(Thread1.ThreadProc));
+            Globals.oThread1.Start();
+            Application.Run(Globals.myForm);
+        }
+
         // Application Thread Exception Handler
         public static void OnUnhandled(object sender, ThreadExceptionEventArgs e)
         {
