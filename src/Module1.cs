@@ -35,9 +35,9 @@ internal static unsafe partial class Module1
     {
         byte* b = (byte*) @this;
         uint* counts = (uint*) (b + 16);
-        if (built && counts[1] > 15)
+        byte* heap = Text(b, 1);
+        if (built && heap != b)
         {
-            byte* heap = *(byte**) b;
             Buffer.MemoryCopy(heap, b, 16, newSize);
             Marshal.FreeHGlobal((IntPtr) heap);
         }
@@ -66,9 +66,10 @@ internal static unsafe partial class Module1
         uint inline = 16 / unit - 1;
         if (count > inline && count > counts[1])
         {
+            byte* old = Text(b, unit);
             byte* heap = (byte*) Marshal.AllocHGlobal((int) ((count + 1) * unit));
-            if (counts[1] > inline)
-                Marshal.FreeHGlobal((IntPtr) (*(byte**) b));
+            if (old != b)
+                Marshal.FreeHGlobal((IntPtr) old);
             *(byte**) b = heap;
             counts[1] = count;
         }
