@@ -97,8 +97,8 @@ public class AppTests
 
     static void AddHandlers()
     {
-        b.ModuleUninitializer._ModuleUninitializer.AddHandler((s, e) => Append("first;"));
-        b.ModuleUninitializer._ModuleUninitializer.AddHandler((s, e) => Append("second;"));
+        ModuleUninitializer._ModuleUninitializer.AddHandler((s, e) => Append("first;"));
+        ModuleUninitializer._ModuleUninitializer.AddHandler((s, e) => Append("second;"));
     }
 
     static void Append(string text)

@@ -29,8 +29,6 @@ using System.Xml.Serialization;
 
     }
 
-namespace b
-{
 class ModuleUninitializer : System.Collections.Stack
 {
     private static object @lock;
@@ -120,5 +118,4 @@ class ModuleUninitializer : System.Collections.Stack
                 System.Threading.Monitor.Exit(@lock);
         }
     }
-}
 }
