@@ -21,12 +21,12 @@ internal static unsafe partial class Module1
     // inline or a pointer to it on the heap, at 16 the count, at 20 the reserved count (the
     // capacity). A reserved count above the inline capacity means the text is on the heap; an all
     // zero buffer is empty and inline.
-    public static void ma(NativeBuffer* os, sbyte* s, uint count)
+    public static void AssignNarrow(NativeBuffer* os, sbyte* s, uint count)
     {
         Assign((byte*) os, (byte*) s, count, 1);
     }
 
-    public static void mh(WideStringBuilder* os, char* s, uint count)
+    public static void AssignWide(WideStringBuilder* os, char* s, uint count)
     {
         Assign((byte*) os, (byte*) s, count, 2);
     }

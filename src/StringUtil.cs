@@ -20,7 +20,7 @@ class StringUtil
             tSize = (UInt32)(tTmp - tCstr);
         }
 
-        Module1.ma(os, tCstr, tSize);
+        Module1.AssignNarrow(os, tCstr, tSize);
 
         // The buffer must be freed after the native copy call, since it reads from it.
         IntPtr tFree = new IntPtr(tCstr);
@@ -39,7 +39,7 @@ class StringUtil
       // Pointer subtraction on char* counts UTF-16 units, not bytes: "abc" gives 3.
       tSize = (UInt32) (tTmp - tCstr);
     }
-    Module1.mh(os, tCstr, tSize);
+    Module1.AssignWide(os, tCstr, tSize);
 
     IntPtr tFree = new IntPtr(tCstr);
     Marshal.FreeHGlobal(tFree);
