@@ -18,9 +18,8 @@ internal static unsafe partial class Module1
     }
 
     // The string buffers' native half. Both buffers are 24 bytes: at offset 0 either the text
-    // inline or a pointer to it on the heap, at 16 the count, at 20 the reserved count (the
-    // capacity). A reserved count above the inline capacity means the text is on the heap; an all
-    // zero buffer is empty and inline.
+    // inline or a pointer to it on the heap, at 16 the count, at 20 the capacity. A capacity above
+    // the inline one means the text is on the heap; an all zero buffer is empty and inline.
     public static void AssignNarrow(NativeBuffer* os, sbyte* s, uint count)
     {
         Assign((byte*) os, (byte*) s, count, 1);
@@ -31,7 +30,7 @@ internal static unsafe partial class Module1
         Assign((byte*) os, (byte*) s, count, 2);
     }
 
-    public static void _ConstructUnaligned(NativeBuffer* @this, bool built, uint newSize)
+    public static void _Reset(NativeBuffer* @this, bool built, uint newSize)
     {
         byte* b = (byte*) @this;
         uint* counts = (uint*) (b + 16);

@@ -2,7 +2,7 @@ using std;
 using Xunit;
 
 // Reads the buffers through their 24-byte native layout: the text inline or its pointer, the
-// count at 16 and the reserved count at 20.
+// count at 16 and the capacity at 20.
 public unsafe class StringUtilTests
 {
     static string Narrow(NativeBuffer* b)

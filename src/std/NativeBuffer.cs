@@ -8,21 +8,21 @@ namespace std
     {
         private unsafe fixed byte _Buffer[16];
         private uint _Count;
-        private uint _UnalignedCount;
+        private uint _Capacity;
 
         public static unsafe void CopyInit([In, Out] NativeBuffer* @this, [In] NativeBuffer* source)
         {
             @this->_Count = 0;
-            @this->_UnalignedCount = 0;
-            // Counts are zeroed before construction so the unaligned setup starts from an empty
+            @this->_Capacity = 0;
+            // Counts are zeroed before construction so the reset starts from an empty
             // state.
-            Module1._ConstructUnaligned(@this, false, (uint) 0);
+            Module1._Reset(@this, false, (uint) 0);
             Module1._Construct(@this, source, (uint) 0, uint.MaxValue);
         }
 
         public static unsafe void Release([In, Out] NativeBuffer* @this)
         {
-            Module1._ConstructUnaligned(@this, true, (uint) 0);
+            Module1._Reset(@this, true, (uint) 0);
         }
     }
 }
