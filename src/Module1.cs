@@ -12,9 +12,7 @@ internal static unsafe partial class Module1
     // window's handle is gone.
     public static void Test_ForceWinIo()
     {
-        MSVC_Test02.MyForm form = Globals.myForm;
-        if (form != null)
-            form.Invalidate();
+        Globals.myForm?.Invalidate();
     }
 
     // The string buffers' native half. Both buffers are 24 bytes: at offset 0 either the text

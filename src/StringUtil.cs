@@ -23,8 +23,7 @@ class StringUtil
         Module1.AssignNarrow(os, tCstr, tSize);
 
         // The buffer must be freed after the native copy call, since it reads from it.
-        IntPtr tFree = new IntPtr(tCstr);
-        Marshal.FreeHGlobal(tFree);
+        Marshal.FreeHGlobal(tString);
     }
   public static unsafe void wCloneString(String s, WideStringBuilder* os)
   {
@@ -41,7 +40,6 @@ class StringUtil
     }
     Module1.AssignWide(os, tCstr, tSize);
 
-    IntPtr tFree = new IntPtr(tCstr);
-    Marshal.FreeHGlobal(tFree);
+    Marshal.FreeHGlobal(tString);
   }
 }

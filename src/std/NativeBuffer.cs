@@ -16,13 +16,13 @@ namespace std
             @this->_Capacity = 0;
             // Counts are zeroed before construction so the reset starts from an empty
             // state.
-            Module1._Reset(@this, false, (uint) 0);
+            Module1._Reset(@this, false, 0);
             Module1._Construct(@this, source, (uint) 0, uint.MaxValue);
         }
 
         public static unsafe void Release([In, Out] NativeBuffer* @this)
         {
-            Module1._Reset(@this, true, (uint) 0);
+            Module1._Reset(@this, true, 0);
         }
     }
 }
