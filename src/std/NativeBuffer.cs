@@ -17,7 +17,7 @@ namespace std
             // Counts are zeroed before construction so the reset starts from an empty
             // state.
             Module1._Reset(@this, false, 0);
-            Module1._Construct(@this, source, (uint) 0, uint.MaxValue);
+            Module1._Construct(@this, source, 0, uint.MaxValue);
         }
 
         public static unsafe void Release([In, Out] NativeBuffer* @this)
